@@ -85,10 +85,11 @@ namespace MyAssistant.View.IDSearch
 
             Stream stream = e.Result;
             GB2312Encoding gb = new GB2312Encoding();
-            // The reply is buffered whole using the stream length and decoded as GB2312.
-            byte[] b = new byte[stream.Length];
+            // The reply stream has no length, so the whole reply is copied out and decoded as GB2312.
+            MemoryStream reply = new MemoryStream();
             //read stream to b
-            stream.Read(b, 0, b.Length);
+            stream.CopyTo(reply);
+            byte[] b = reply.ToArray();
             //translate stream to string
             string str = gb.GetString(b, 0, b.Length);
 

@@ -8,6 +8,7 @@ using Microsoft.Phone.UserData;
 using System.Text;
 using System.Collections.Generic;
 using Microsoft.Phone.Tasks;
+using Microsoft.Phone.Shell;
 using MyAssistant.Helper;
 
 namespace MyAssistant.View.MassSMS
@@ -27,7 +28,7 @@ namespace MyAssistant.View.MassSMS
         private void txtSearchConditon_TextChanged(object sender, TextChangedEventArgs e)
         {
             // 筛选条件
-            string conditionStr = txtSearchConditon.Text;
+            string conditionStr = txtSearchConditon.Text.ToLower();
             // Filtered results are rebuilt from scratch on every keystroke.
             _conditionContact.Clear();
             // Before the asynchronous contact search completes there is nothing to filter, so the
@@ -39,8 +40,8 @@ namespace MyAssistant.View.MassSMS
             //搜索符合条件的联系人
             foreach (var c in _allContactList)
             {
-                // Matching is against the lowercased name or its spell code, but the typed
-                // condition is not lowercased, so uppercase input matches nothing.
+                // Matching is against the lowercased name or its spell code, with the typed
+                // condition lowercased too.
                 if (c.DisplayName.ToLower().Contains(conditionStr)||FirstLetterHelper.GetCharSpellCode(c.DisplayName.ToLower()).Contains(conditionStr))
                 {
                     _conditionContact.Add(c);
@@ -121,7 +122,9 @@ namespace MyAssistant.View.MassSMS
         // “确定”按钮
         private void appbtnSelectDone_Click(object sender, EventArgs e)
         {
-
+            // SMSWrite reads the chosen contacts from the state
+            PhoneApplicationService.Current.State["contacts"] = _selectContactList;
+            NavigationService.Navigate(new Uri("/View/MassSMS/SMSWrite.xaml", UriKind.Relative));
         }
 
         // “取消”

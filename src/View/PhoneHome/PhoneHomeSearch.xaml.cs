@@ -105,11 +105,11 @@ namespace MyAssistant.View.PhoneHome
             // rather than as a message.
             Stream stream = e.Result;
             GB2312Encoding gb = new GB2312Encoding();
-            // The whole response is read into a buffer sized from the stream length, so this
-            // relies on the stream reporting its length.
-            byte[] b = new byte[stream.Length];
+            // The reply stream has no length, so the whole reply is copied out before decoding.
+            MemoryStream reply = new MemoryStream();
             //read stream to b
-            stream.Read(b, 0, b.Length);
+            stream.CopyTo(reply);
+            byte[] b = reply.ToArray();
             //translate stream to string
             string str = gb.GetString(b, 0, b.Length);
 

@@ -1,0 +1,29 @@
+namespace MyAssistant.GB2312
+{
+    using System.Collections.Generic;
+    using System.IO;
+
+    static partial class Gb2312toUnicodeDictinary
+    {
+        // Gb2312toUnicode.bin was made once with Python's gb2312 codec: for each row A1-F7 and cell A1-FE in order, the Unicode code as 2 bytes little-endian, 0 where the code is undefined.
+        static Gb2312toUnicodeDictinary()
+        {
+            gb2312toUnicode = new Dictionary<ushort, ushort>();
+            using (BinaryReader reader = new BinaryReader(typeof(Gb2312toUnicodeDictinary).Assembly.GetManifestResourceStream("MyAssistant.GB2312.Gb2312toUnicode.bin")))
+            {
+                for (int row = 0x21; row <= 0x77; row++)
+                {
+                    for (int cell = 0x21; cell <= 0x7E; cell++)
+                    {
+                        ushort unicode = reader.ReadUInt16();
+                        if (unicode != 0)
+                        {
+                            gb2312toUnicode[(ushort)(row << 8 | cell)] = unicode;
+                        }
+                    }
+                }
+            }
+            Count = gb2312toUnicode.Count;
+        }
+    }
+}

@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using MyAssistant.Model;
+
+namespace MyAssistant.ViewModel
+{
+    /// <summary>
+    /// 待办事项的视图模型：从数据库读出任务和分类，新任务写入数据库
+    /// </summary>
+    public class ToDoViewModel
+    {
+        // 数据库的 LINQ to SQL 数据上下文
+        private ToDoDataContext toDoDB;
+
+        public ToDoViewModel(string toDoDBConnectionString)
+        {
+            toDoDB = new ToDoDataContext(toDoDBConnectionString);
+        }
+
+        // 所有任务
+        public ObservableCollection<ToDoItem> AllToDoItems { get; private set; }
+
+        // 所有分类
+        public List<ToDoCategory> CategoriesList { get; private set; }
+
+        // 优先级：1 红、2 黄、3 绿
+        public List<int> PriorityList { get; private set; }
+
+        // 从数据库读出任务和分类
+        public void LoadCollectionsFromDatabase()
+        {
+            AllToDoItems = new ObservableCollection<ToDoItem>(from ToDoItem todo in toDoDB.Items select todo);
+            CategoriesList = toDoDB.Categories.ToList();
+            PriorityList = new List<int> { 1, 2, 3 };
+        }
+
+        // 新任务写入数据库并加入列表
+        public void AddToDoItem(ToDoItem newToDoItem)
+        {
+            toDoDB.Items.InsertOnSubmit(newToDoItem);
+            toDoDB.SubmitChanges();
+            AllToDoItems.Add(newToDoItem);
+        }
+    }
+}
