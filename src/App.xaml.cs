@@ -7,18 +7,10 @@ namespace MyAssistant
 {
     public partial class App : Application
     {
-        // 待办事项数据库的连接字符串
         public static string DBConnectionString = "Data Source=isostore:/ToDo.sdf";
 
-        private static ToDoViewModel viewModel;
+        public static ToDoViewModel ViewModel { get; private set; }
 
-        // 各页面共用的待办事项视图模型
-        public static ToDoViewModel ViewModel
-        {
-            get { return viewModel; }
-        }
-
-        // 应用程序的根框架
         public PhoneApplicationFrame RootFrame { get; private set; }
 
         public App()
@@ -39,8 +31,8 @@ namespace MyAssistant
                 }
             }
 
-            viewModel = new ToDoViewModel(DBConnectionString);
-            viewModel.LoadCollectionsFromDatabase();
+            ViewModel = new ToDoViewModel(DBConnectionString);
+            ViewModel.LoadCollectionsFromDatabase();
         }
     }
 }

@@ -4,10 +4,7 @@ using System.Text;
 
 namespace MyAssistant.GB2312
 {
-    /// <summary>
-    /// GB2312 decoding: a byte under 0x80 is ASCII, a pair of high bytes is one character from the
-    /// GB2312 table. Only decoding is supported.
-    /// </summary>
+    // GB2312 解码：0x80 以下的字节是 ASCII，两个高位字节查表得到一个汉字；不支持编码
     public class GB2312Encoding : Encoding
     {
         public override int GetCharCount(byte[] bytes, int index, int count)
@@ -54,12 +51,11 @@ namespace MyAssistant.GB2312
                 }
                 else if (i + 1 == index + count)
                 {
-                    // A lone high byte at the end is not a whole character.
                     c = '?';
                 }
                 else
                 {
-                    // TryGetChar swaps the array it is given, so each pair gets a new one.
+                    // TryGetChar 会交换数组中的两个字节，所以每次用新数组
                     Gb2312toUnicodeDictinary.TryGetChar(new byte[] { bytes[i], bytes[++i] }, out c);
                 }
                 chars.Add(c);

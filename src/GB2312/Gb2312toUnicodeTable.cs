@@ -5,7 +5,7 @@ namespace MyAssistant.GB2312
 
     static partial class Gb2312toUnicodeDictinary
     {
-        // Gb2312toUnicode.bin was made once with Python's gb2312 codec: for each row A1-F7 and cell A1-FE in order, the Unicode code as 2 bytes little-endian, 0 where the code is undefined.
+        // Gb2312toUnicode.bin: made once with Python's gb2312 codec, the Unicode code of each code A1A1-F7FE in order, 2 bytes little-endian, 0 if undefined.
         static Gb2312toUnicodeDictinary()
         {
             gb2312toUnicode = new Dictionary<ushort, ushort>();

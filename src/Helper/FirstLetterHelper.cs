@@ -1,3 +1,4 @@
+using System;
 using System.Text;
 using MyAssistant.GB2312;
 
@@ -8,7 +9,7 @@ namespace MyAssistant.Helper
     /// </summary>
     public static class FirstLetterHelper
     {
-        // 每个首字母的第一个一级汉字的编码（啊 芭 擦 搭 蛾 发 噶 哈 击 喀 垃 妈 拿 哦 啪 期 然 撒 塌 挖 昔 压 匝），最后一项是一级汉字的末尾
+        // 每个首字母的第一个一级汉字的编码，最后一项是一级汉字的末尾
         private static readonly int[] letterStarts = { 0xB0A1, 0xB0C5, 0xB2C1, 0xB4EE, 0xB6EA, 0xB7A2, 0xB8C1, 0xB9FE, 0xBBF7, 0xBFA6, 0xC0AC, 0xC2E8, 0xC4C3, 0xC5B6, 0xC5BE, 0xC6DA, 0xC8BB, 0xC8F6, 0xCBFA, 0xCDDA, 0xCEF4, 0xD1B9, 0xD4D1, 0xD7FA };
         private const string letters = "abcdefghjklmnopqrstwxyz";
 
@@ -27,17 +28,10 @@ namespace MyAssistant.Helper
         {
             foreach (var pair in Gb2312toUnicodeDictinary.gb2312toUnicode)
             {
-                if (pair.Value != c)
+                if (pair.Value == c)
                 {
-                    continue;
-                }
-                int code = pair.Key + 0x8080;
-                for (int i = 0; i < letters.Length; i++)
-                {
-                    if (code >= letterStarts[i] && code < letterStarts[i + 1])
-                    {
-                        return letters[i];
-                    }
+                    int i = Array.FindLastIndex(letterStarts, start => start <= pair.Key + 0x8080);
+                    return i >= 0 && i < letters.Length ? letters[i] : c;
                 }
             }
             return c;

@@ -19,7 +19,6 @@ namespace MyAssistant.Model
         [Column]
         public int? Priority { get; set; }
 
-        // 所属分类的 Id
         [Column]
         internal int _categoryId;
 

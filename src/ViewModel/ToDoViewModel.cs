@@ -10,7 +10,6 @@ namespace MyAssistant.ViewModel
     /// </summary>
     public class ToDoViewModel
     {
-        // 数据库的 LINQ to SQL 数据上下文
         private ToDoDataContext toDoDB;
 
         public ToDoViewModel(string toDoDBConnectionString)
@@ -18,16 +17,13 @@ namespace MyAssistant.ViewModel
             toDoDB = new ToDoDataContext(toDoDBConnectionString);
         }
 
-        // 所有任务
         public ObservableCollection<ToDoItem> AllToDoItems { get; private set; }
 
-        // 所有分类
         public List<ToDoCategory> CategoriesList { get; private set; }
 
         // 优先级：1 红、2 黄、3 绿
         public List<int> PriorityList { get; private set; }
 
-        // 从数据库读出任务和分类
         public void LoadCollectionsFromDatabase()
         {
             AllToDoItems = new ObservableCollection<ToDoItem>(from ToDoItem todo in toDoDB.Items select todo);
@@ -35,7 +31,6 @@ namespace MyAssistant.ViewModel
             PriorityList = new List<int> { 1, 2, 3 };
         }
 
-        // 新任务写入数据库并加入列表
         public void AddToDoItem(ToDoItem newToDoItem)
         {
             toDoDB.Items.InsertOnSubmit(newToDoItem);

@@ -1,20 +1,18 @@
-// Stand-in for the phone's local database (LINQ to SQL, System.Data.Linq): one store per connection
-// string, kept in memory; SubmitChanges gives db-generated keys.
-using System;
+// Stand-in for the phone's local database (System.Data.Linq): one store per connection string, in memory.
 using System.Collections;
 using System.Collections.Generic;
+using System.Data.Linq.Mapping;
 using System.Linq;
 using System.Reflection;
-using System.Data.Linq.Mapping;
 
 namespace System.Data.Linq
 {
     public class DataContext : IDisposable
     {
-        static readonly Dictionary<string, Dictionary<Type, IList>> stores = new();
+        static readonly Dictionary<string, List<object>> stores = new();
         readonly string connectionString;
+        readonly List<object> inserts = new();
 
-        // Fills the Table<T> fields of the derived context.
         public DataContext(string connectionString)
         {
             this.connectionString = connectionString;
@@ -22,56 +20,35 @@ namespace System.Data.Linq
                 field.SetValue(this, Activator.CreateInstance(field.FieldType, BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { this }, null));
         }
 
+        internal List<object> Rows => stores[connectionString];
+        internal void Insert(object entity) => inserts.Add(entity);
         public bool DatabaseExists() => stores.ContainsKey(connectionString);
-        public void CreateDatabase() => stores[connectionString] = new Dictionary<Type, IList>();
+        public void CreateDatabase() => stores[connectionString] = new List<object>();
         public void Dispose() { }
 
-        internal List<T> Rows<T>()
-        {
-            var store = stores[connectionString];
-            if (!store.ContainsKey(typeof(T))) store[typeof(T)] = new List<T>();
-            return (List<T>)store[typeof(T)];
-        }
-
+        // Each new row gets the next db-generated key of its table
         public void SubmitChanges()
         {
-            foreach (var field in GetType().GetFields())
-                (field.GetValue(this) as ITable)?.Submit();
-        }
-    }
-
-    interface ITable { void Submit(); }
-
-    public sealed class Table<T> : IEnumerable<T>, ITable where T : class
-    {
-        readonly DataContext context;
-        readonly List<T> inserts = new();
-        internal Table(DataContext context) => this.context = context;
-
-        public void InsertOnSubmit(T entity) => inserts.Add(entity);
-
-        void ITable.Submit()
-        {
-            var rows = context.Rows<T>();
-            var key = typeof(T).GetMembers(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                .FirstOrDefault(m => m.GetCustomAttribute<ColumnAttribute>() is { IsPrimaryKey: true, IsDbGenerated: true });
             foreach (var entity in inserts)
             {
-                if (key is PropertyInfo p) p.SetValue(entity, rows.Count + 1);
-                if (key is FieldInfo f) f.SetValue(entity, rows.Count + 1);
-                rows.Add(entity);
+                var key = entity.GetType().GetProperties().FirstOrDefault(p => p.GetCustomAttribute<ColumnAttribute>() is { IsPrimaryKey: true, IsDbGenerated: true });
+                key?.SetValue(entity, Rows.Count(r => r.GetType() == entity.GetType()) + 1);
+                Rows.Add(entity);
             }
             inserts.Clear();
         }
+    }
 
-        public IEnumerator<T> GetEnumerator() => context.Rows<T>().GetEnumerator();
+    public sealed class Table<T> : IEnumerable<T> where T : class
+    {
+        readonly DataContext context;
+        internal Table(DataContext context) => this.context = context;
+        public void InsertOnSubmit(T entity) => context.Insert(entity);
+        public IEnumerator<T> GetEnumerator() => context.Rows.OfType<T>().GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    public struct EntityRef<TEntity> where TEntity : class
-    {
-        public TEntity Entity { get; set; }
-    }
+    public struct EntityRef<TEntity> where TEntity : class { public TEntity Entity { get; set; } }
 }
 
 namespace System.Data.Linq.Mapping

@@ -1,6 +1,5 @@
-// Stand-in for the phone's framework: the Microsoft.Phone surface that the app uses (pages, the app bar,
-// the address book, the SMS composer, reminders, the network state) and the page thread. Each service
-// does its real work in memory.
+// Stand-in for the phone's framework: the Microsoft.Phone surface that the app uses and the page thread;
+// each service does its real work in memory.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,26 +10,17 @@ using Microsoft.Phone.Shell;
 
 namespace Microsoft.Phone.Controls
 {
-    public class PhoneApplicationPage : Page
-    {
-        public ApplicationBar ApplicationBar { get; set; }
-    }
+    public class PhoneApplicationPage : Page { public ApplicationBar ApplicationBar { get; set; } }
 
     public class PhoneApplicationFrame : NavigationService { }
 
-    // As the toolkit's does, the picker selects its first item when items arrive.
-    public class ListPicker : ItemsControl
-    {
-        internal override object FirstSelection => Items.FirstOrDefault();
-    }
+    // As the toolkit's does, it selects its first item when items arrive
+    public class ListPicker : ItemsControl { internal override object FirstSelection => Items.FirstOrDefault(); }
 }
 
 namespace Microsoft.Phone.Shell
 {
-    public class ApplicationBar
-    {
-        public List<ApplicationBarIconButton> Buttons { get; } = new();
-    }
+    public class ApplicationBar { public List<ApplicationBarIconButton> Buttons { get; } = new(); }
 
     public class ApplicationBarIconButton
     {
@@ -48,11 +38,9 @@ namespace Microsoft.Phone.Shell
 
 namespace Microsoft.Phone.Tasks
 {
-    // The phone's SMS composer: shows the message for the user to send.
     public class SmsComposeTask
     {
-        public string To { get; set; }
-        public string Body { get; set; }
+        public string To, Body;
         public void Show() => Console.WriteLine($"SMS to {To}: {Body}");
     }
 }
@@ -61,10 +49,7 @@ namespace Microsoft.Phone.UserData
 {
     public enum FilterKind { None }
 
-    public class ContactPhoneNumber
-    {
-        public string PhoneNumber { get; internal set; }
-    }
+    public class ContactPhoneNumber { public string PhoneNumber { get; internal set; } }
 
     public class Contact
     {
@@ -72,12 +57,9 @@ namespace Microsoft.Phone.UserData
         public IEnumerable<ContactPhoneNumber> PhoneNumbers { get; internal set; }
     }
 
-    public class ContactsSearchEventArgs : EventArgs
-    {
-        public IEnumerable<Contact> Results { get; internal set; }
-    }
+    public class ContactsSearchEventArgs : EventArgs { public IEnumerable<Contact> Results { get; internal set; } }
 
-    // The phone's address book, which the console phone fills; the reply comes later on the page thread.
+    // The address book, which the console phone fills; the reply comes later on the page thread
     public class Contacts
     {
         internal static readonly List<Contact> AddressBook = new();
@@ -112,7 +94,7 @@ namespace Microsoft.Phone.Scheduler
 
         public static void Add(ScheduledNotification action)
         {
-            if (actions.Any(a => a.Name == action.Name)) throw new InvalidOperationException("The name " + action.Name + " is already scheduled");
+            if (actions.Any(a => a.Name == action.Name)) throw new InvalidOperationException("The name is taken");
             actions.Add(action);
         }
 
@@ -131,22 +113,18 @@ namespace Microsoft.Phone.Net.NetworkInformation
 
 namespace Microsoft.Phone
 {
-    // The page thread: replies posted to it run after the command that started them; RunPending also waits
-    // for the operations still under way (a WebClient request) and runs their replies.
+    // The page thread: RunPending runs the replies posted to it, and waits for those of operations under way
     class PageThread : SynchronizationContext
     {
-        readonly Queue<(SendOrPostCallback Callback, object State)> queue = new();
+        readonly Queue<Action> queue = new();
         int operations;
 
         public override void Post(SendOrPostCallback d, object state)
         {
-            lock (queue) { queue.Enqueue((d, state)); Monitor.PulseAll(queue); }
+            lock (queue) { queue.Enqueue(() => d(state)); Monitor.PulseAll(queue); }
         }
 
-        public override void OperationStarted()
-        {
-            lock (queue) operations++;
-        }
+        public override void OperationStarted() { lock (queue) operations++; }
 
         public override void OperationCompleted()
         {
@@ -157,7 +135,7 @@ namespace Microsoft.Phone
         {
             while (true)
             {
-                (SendOrPostCallback Callback, object State) next;
+                Action next;
                 lock (queue)
                 {
                     while (queue.Count == 0)
@@ -167,7 +145,7 @@ namespace Microsoft.Phone
                     }
                     next = queue.Dequeue();
                 }
-                next.Callback(next.State);
+                next();
             }
         }
     }

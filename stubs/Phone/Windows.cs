@@ -1,5 +1,5 @@
-// Stand-in for the phone's framework: the Silverlight System.Windows surface that the app, its XAML and
-// the console phone use. Plain and headless: no layout, no drawing, no styles.
+// Stand-in for the phone's framework: the Silverlight System.Windows surface that the app, its XAML and the
+// console phone use; headless.
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
@@ -18,10 +18,7 @@ namespace System.Windows
     public delegate void RoutedEventHandler(object sender, RoutedEventArgs e);
     public class DataTemplate { internal XElement Xaml; internal object Root; }
 
-    public static class MessageBox
-    {
-        public static void Show(string text) => Console.WriteLine("MessageBox: " + text);
-    }
+    public static class MessageBox { public static void Show(string text) => Console.WriteLine("MessageBox: " + text); }
 
     public class Application
     {
@@ -32,22 +29,18 @@ namespace System.Windows
             Xaml.Fill(component, Xaml.Read(component.GetType().Assembly, resourceLocator), component);
     }
 
-    public class UIElement
-    {
-        public Visibility Visibility { get; set; }
-    }
+    public class UIElement { public Visibility Visibility { get; set; } }
 
     public class FrameworkElement : UIElement
     {
         object dataContext;
-        internal readonly List<(Reflection.PropertyInfo Property, Binding Binding)> Bindings = new();
+        internal readonly List<(Reflection.PropertyInfo Property, string Path, IValueConverter Converter)> Bindings = new();
         public string Name { get; set; }
         public object Tag { get; set; }
         public FrameworkElement Parent { get; internal set; }
-        public Dictionary<string, object> Resources { get; } = new();
         internal virtual IEnumerable<FrameworkElement> Kids => Enumerable.Empty<FrameworkElement>();
 
-        // Inherited from the parent; setting it applies the bindings of this element and all under it.
+        // Inherited from the parent; setting it applies the bindings of this element and all under it
         public object DataContext
         {
             get => dataContext ?? Parent?.DataContext;
@@ -56,7 +49,13 @@ namespace System.Windows
 
         void Apply()
         {
-            foreach (var (property, binding) in Bindings) property.SetValue(this, binding.Get(DataContext, property.PropertyType));
+            foreach (var (property, path, converter) in Bindings)
+            {
+                object value = DataContext;
+                foreach (var part in path.Split('.', StringSplitOptions.RemoveEmptyEntries)) value = value?.GetType().GetProperty(part).GetValue(value);
+                if (converter != null) value = converter.Convert(value, property.PropertyType, null, CultureInfo.CurrentCulture);
+                property.SetValue(this, property.PropertyType == typeof(string) ? value?.ToString() : value);
+            }
             foreach (var kid in Kids.ToList()) kid.Apply();
         }
 
@@ -64,17 +63,13 @@ namespace System.Windows
             Name == name ? this : Kids.Select(k => k.FindName(name)).FirstOrDefault(f => f != null);
     }
 
-    // The XAML loader: builds a tree from its XAML onto an object; events hook the root object's methods.
+    // The XAML loader: builds the tree onto an object; events hook the root object's methods
     static class Xaml
     {
         internal static readonly XNamespace X = "http://schemas.microsoft.com/winfx/2006/xaml";
-        const Reflection.BindingFlags Methods = Reflection.BindingFlags.Instance | Reflection.BindingFlags.Public | Reflection.BindingFlags.NonPublic;
 
         internal static XElement Read(Reflection.Assembly assembly, Uri uri) =>
             XElement.Load(assembly.GetManifestResourceStream(uri.OriginalString.TrimStart('/')));
-
-        internal static object Resource(string key, object root) =>
-            (root as FrameworkElement)?.Resources.GetValueOrDefault(key) ?? Application.Current?.Resources.GetValueOrDefault(key);
 
         internal static object Create(XElement x, object root)
         {
@@ -96,10 +91,10 @@ namespace System.Windows
                 var evt = type.GetEvent(a.Name.LocalName);
                 var property = type.GetProperty(a.Name.LocalName);
                 if (evt != null)
-                    evt.AddEventHandler(target, root.GetType().GetMethod(a.Value, Methods).CreateDelegate(evt.EventHandlerType, root));
-                else if (property != null && a.Value.StartsWith("{Binding"))
-                    ((FrameworkElement)target).Bindings.Add((property, new Binding(a.Value, root)));
-                else if (property != null && Value(a.Value, property.PropertyType, root) is object value)
+                    evt.AddEventHandler(target, root.GetType().GetMethod(a.Value, Reflection.BindingFlags.Instance | Reflection.BindingFlags.NonPublic).CreateDelegate(evt.EventHandlerType, root));
+                else if (property != null && Regex.Match(a.Value, @"^\{Binding\s*([\w.]*)(?:, Converter=(.+))?\}$") is { Success: true } m)
+                    ((FrameworkElement)target).Bindings.Add((property, m.Groups[1].Value, m.Groups[2].Success ? (IValueConverter)Value(m.Groups[2].Value, null) : null));
+                else if (property != null && Value(a.Value, property.PropertyType) is object value)
                     property.SetValue(target, value);
             }
             foreach (var c in x.Elements())
@@ -120,11 +115,11 @@ namespace System.Windows
             }
         }
 
-        // The text of an attribute as a value of the property's type; null where a resource is not found.
-        static object Value(string text, Type type, object root)
+        // An attribute's text as a value of the property's type; null where a resource is not found
+        static object Value(string text, Type type)
         {
             var m = Regex.Match(text, @"^\{StaticResource (\w+)\}$");
-            if (m.Success) return Resource(m.Groups[1].Value, root);
+            if (m.Success) return Application.Current.Resources.GetValueOrDefault(m.Groups[1].Value);
             type = Nullable.GetUnderlyingType(type) ?? type;
             if (type.IsEnum) return Enum.Parse(type, text);
             return type == typeof(object) ? text : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
@@ -138,28 +133,6 @@ namespace System.Windows.Data
     {
         object Convert(object value, Type targetType, object parameter, CultureInfo culture);
         object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture);
-    }
-
-    // {Binding Path, Converter={StaticResource Key}}; an empty path binds the DataContext itself.
-    class Binding
-    {
-        readonly string path;
-        readonly IValueConverter converter;
-
-        internal Binding(string text, object root)
-        {
-            var m = Regex.Match(text, @"^\{Binding\s*([\w.]*)(?:,\s*Converter=\{StaticResource (\w+)\})?\}$");
-            path = m.Groups[1].Value;
-            if (m.Groups[2].Success) converter = (IValueConverter)Xaml.Resource(m.Groups[2].Value, root);
-        }
-
-        internal object Get(object source, Type type)
-        {
-            foreach (var part in path.Split('.', StringSplitOptions.RemoveEmptyEntries))
-                source = source?.GetType().GetProperty(part).GetValue(source);
-            if (converter != null) source = converter.Convert(source, type, null, CultureInfo.CurrentCulture);
-            return type == typeof(string) ? source?.ToString() : source;
-        }
     }
 }
 
@@ -193,7 +166,7 @@ namespace System.Windows.Navigation
 {
     public class NavigationEventArgs : EventArgs { }
 
-    // The page stack: Navigate creates the page of the XAML at that path, GoBack returns to the one before.
+    // The page stack: Navigate creates the page of the XAML at that path
     public class NavigationService
     {
         readonly Stack<(Uri Source, Page Page)> pages = new();
@@ -223,10 +196,7 @@ namespace System.Windows.Controls
     public class TextChangedEventArgs : RoutedEventArgs { }
     public delegate void TextChangedEventHandler(object sender, TextChangedEventArgs e);
 
-    public class Control : FrameworkElement
-    {
-        public bool Focus() => true;
-    }
+    public class Control : FrameworkElement { public bool Focus() => true; }
 
     public class ContentControl : Control
     {
@@ -279,7 +249,7 @@ namespace System.Windows.Controls
     public class Grid : Panel { }
     public class StackPanel : Panel { }
 
-    // Makes one element per item from ItemTemplate, with the item as its DataContext.
+    // Makes one element per item from ItemTemplate, with the item as its DataContext
     public class ItemsControl : Control
     {
         IEnumerable itemsSource;

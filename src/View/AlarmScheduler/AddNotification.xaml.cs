@@ -7,7 +7,6 @@ namespace MyAssistant.View.AlarmScheduler
 {
     public partial class AddNotification : PhoneApplicationPage
     {
-        // Constructor
         public AddNotification()
         {
             InitializeComponent();
@@ -22,11 +21,7 @@ namespace MyAssistant.View.AlarmScheduler
                 MessageBox.Show("Please enter a begin time in the future");
                 return;
             }
-            Reminder reminder = new Reminder(Guid.NewGuid().ToString());
-            reminder.Title = txtTitle.Text;
-            reminder.Content = txtContent.Text;
-            reminder.BeginTime = beginTime;
-            ScheduledActionService.Add(reminder);
+            ScheduledActionService.Add(new Reminder(Guid.NewGuid().ToString()) { Title = txtTitle.Text, Content = txtContent.Text, BeginTime = beginTime });
             if (NavigationService.CanGoBack)
             {
                 NavigationService.GoBack();

@@ -6,7 +6,6 @@ namespace MyAssistant.View.ToDoListView
 {
     public partial class ToDoListPage : PhoneApplicationPage
     {
-        // 构造函数
         public ToDoListPage()
         {
             InitializeComponent();
@@ -19,7 +18,6 @@ namespace MyAssistant.View.ToDoListView
             this.DataContext = App.ViewModel;
         }
 
-        // “添加”按钮
         private void appBarAddButton_Click(object sender, EventArgs e)
         {
             NavigationService.Navigate(new Uri("/View/ToDoListView/NewTaskPage.xaml", UriKind.Relative));
