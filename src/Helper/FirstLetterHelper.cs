@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using MyAssistant.GB2312;
 
@@ -12,6 +14,7 @@ namespace MyAssistant.Helper
         // 每个首字母的第一个一级汉字的编码，最后一项是一级汉字的末尾
         private static readonly int[] letterStarts = { 0xB0A1, 0xB0C5, 0xB2C1, 0xB4EE, 0xB6EA, 0xB7A2, 0xB8C1, 0xB9FE, 0xBBF7, 0xBFA6, 0xC0AC, 0xC2E8, 0xC4C3, 0xC5B6, 0xC5BE, 0xC6DA, 0xC8BB, 0xC8F6, 0xCBFA, 0xCDDA, 0xCEF4, 0xD1B9, 0xD4D1, 0xD7FA };
         private const string letters = "abcdefghjklmnopqrstwxyz";
+        private static readonly Dictionary<ushort, ushort> unicodeToGb2312 = Gb2312toUnicodeDictinary.gb2312toUnicode.ToDictionary(p => p.Value, p => p.Key);
 
         // 每个汉字换成其拼音的首字母（小写），其他字符不变，如 张三 得到 zs
         public static string GetCharSpellCode(string text)
@@ -26,15 +29,13 @@ namespace MyAssistant.Helper
 
         private static char GetFirstLetter(char c)
         {
-            foreach (var pair in Gb2312toUnicodeDictinary.gb2312toUnicode)
+            ushort gb;
+            if (!unicodeToGb2312.TryGetValue(c, out gb))
             {
-                if (pair.Value == c)
-                {
-                    int i = Array.FindLastIndex(letterStarts, start => start <= pair.Key + 0x8080);
-                    return i >= 0 && i < letters.Length ? letters[i] : c;
-                }
+                return c;
             }
-            return c;
+            int i = Array.FindLastIndex(letterStarts, start => start <= gb + 0x8080);
+            return i >= 0 && i < letters.Length ? letters[i] : c;
         }
     }
 }
