@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Media;
-using MyAssistant.GB2312;
 using MyAssistant.Helper;
 using Xunit;
 
@@ -23,10 +22,12 @@ public class PhoneTests
     }
 
     // Runs the console phone on the commands, as a user would, and returns what it prints
-    static string Phone(params string[] commands)
+    static string Phone(params string[] commands) => Phone(lookupPort, commands);
+
+    static string Phone(int proxyPort, params string[] commands)
     {
         var start = new ProcessStartInfo("dotnet", AppContext.BaseDirectory + "PhoneHost.dll") { RedirectStandardInput = true, RedirectStandardOutput = true };
-        start.Environment["http_proxy"] = "http://127.0.0.1:" + lookupPort;
+        start.Environment["http_proxy"] = "http://127.0.0.1:" + proxyPort;
         using var phone = Process.Start(start);
         phone.StandardInput.Write(string.Join("\n", commands));
         phone.StandardInput.Close();
@@ -50,13 +51,7 @@ public class PhoneTests
         Sees(Phone("tap btnPhoneHome", "type txtPhoneNumber 13800138000", "tap btnSearch", "type txtPhoneNumber 123", "tap search",
                 "type txtPhoneNumber abc", "tap btnSearch", "type txtPhoneNumber 13000000000", "tap search"),
             "tbResultShow: Phone Home：北京", "MessageBox: you can kid me?", "MessageBox: Phone Number format is not correct", "MessageBox: The phone number you entered may not exist");
-    }
-
-    [Fact]
-    public void GB2312DecodesAsciiAndChinese()
-    {
-        byte[] bytes = { (byte)'<', 0xB1, 0xB1, 0xBE, 0xA9, (byte)'1' };
-        Assert.Equal("<北京1", new GB2312Encoding().GetString(bytes, 0, bytes.Length));
+        Sees(Phone(1, "tap btnPhoneHome", "type txtPhoneNumber 13800138000", "tap btnSearch"), "MessageBox: Connection refused");
     }
 
     [Fact]
@@ -66,6 +61,7 @@ public class PhoneTests
                 "type txtPhoneNumber 12345", "tap btnSearch", "type txtPhoneNumber 999999199003071234", "tap btnSearch"),
             "tbResultShow: Location：北京市东城区\nBirthday：19900307\nGender：Man", "Location：上海市黄浦区\nBirthday：19850101\nGender：Woman",
             "MessageBox: ID Number format is not correct", "MessageBox: sorry,wo can not search 999999199003071234 infomation");
+        Sees(Phone(1, "tap btnIDSearch", "type txtPhoneNumber 110101199003071234", "tap btnSearch"), "MessageBox: Connection refused");
     }
 
     [Fact]

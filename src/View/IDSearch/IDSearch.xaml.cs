@@ -49,9 +49,8 @@ namespace MyAssistant.View.IDSearch
         {
             if (txtPhoneNumber.Text.Length > 0)
             {
-                // The pattern has no anchors, so any input containing 15 or 18 consecutive digits
-                // passes, including longer strings.
-                string regx = @"\d{18}|\d{15}";
+                // 18 or 15 digits and nothing else
+                string regx = @"^(\d{18}|\d{15})$";
                 Regex re = new Regex(regx);
                 if (re.IsMatch(txtPhoneNumber.Text.Trim()))
                 {
@@ -73,7 +72,7 @@ namespace MyAssistant.View.IDSearch
             //要查询的xml
             WebClient wc = new WebClient();
             //q是需要查询的号码
-            string url = string.Format("http://www.youdao.com/smartresult-xml/search.s?type=id&q={0}", txtPhoneNumber.Text);
+            string url = string.Format("http://www.youdao.com/smartresult-xml/search.s?type=id&q={0}", txtPhoneNumber.Text.Trim());
             // Each search creates a new WebClient, and the completion handler is attached after
             // the request has started.
             wc.OpenReadAsync(new Uri(url, UriKind.RelativeOrAbsolute));
@@ -82,13 +81,18 @@ namespace MyAssistant.View.IDSearch
 
         void webclient_OpenReadCompleted(object sender, OpenReadCompletedEventArgs e)
         {
-
+            if (e.Error != null)
+            {
+                MessageBox.Show(e.Error.Message);
+                return;
+            }
             Stream stream = e.Result;
             GB2312Encoding gb = new GB2312Encoding();
             // The reply stream has no length, so the whole reply is copied out and decoded as GB2312.
             MemoryStream reply = new MemoryStream();
             //read stream to b
             stream.CopyTo(reply);
+            stream.Close();
             byte[] b = reply.ToArray();
             //translate stream to string
             string str = gb.GetString(b, 0, b.Length);

@@ -38,7 +38,7 @@ namespace MyAssistant.View.PhoneHome
             {
                 // Numbers shorter than seven digits are rejected before any request is sent; this
                 // check is repeated in the app bar handler.
-                if (txtPhoneNumber.Text.Length < 7)
+                if (txtPhoneNumber.Text.Trim().Length < 7)
                 {
                     MessageBox.Show("you can kid me?");
                     return;
@@ -57,9 +57,7 @@ namespace MyAssistant.View.PhoneHome
             //判定是不是电话号码
             if (txtPhoneNumber.Text.Length > 0)
             {
-                // Digits only, with at least one non-zero digit, so an all-zero entry fails; the
-                // check runs on the trimmed text while the length test in the caller uses the
-                // untrimmed text.
+                // Digits only, with at least one non-zero digit, so an all-zero entry fails.
                 string regx = "^[0-9]*[1-9][0-9]*$";
                 Regex re = new Regex(regx);
                 if (re.IsMatch(txtPhoneNumber.Text.Trim()))
@@ -88,7 +86,7 @@ namespace MyAssistant.View.PhoneHome
             //要查询的xml
             WebClient wc = new WebClient();
             //q是需要查询的号码
-            string url = string.Format("http://www.youdao.com/smartresult-xml/search.s?type=mobile&q={0}", txtPhoneNumber.Text);
+            string url = string.Format("http://www.youdao.com/smartresult-xml/search.s?type=mobile&q={0}", txtPhoneNumber.Text.Trim());
             // The handler is attached after the request starts; the "utf-8" argument is only the
             // user token, and the reply is decoded as GB2312 in the completion handler.
             wc.OpenReadAsync(new Uri(url, UriKind.RelativeOrAbsolute), "utf-8");
@@ -101,14 +99,18 @@ namespace MyAssistant.View.PhoneHome
 
         void webclient_OpenReadCompleted(object sender, OpenReadCompletedEventArgs e)
         {
-            // Reading e.Result throws if the request failed, so a network error surfaces here
-            // rather than as a message.
+            if (e.Error != null)
+            {
+                MessageBox.Show(e.Error.Message);
+                return;
+            }
             Stream stream = e.Result;
             GB2312Encoding gb = new GB2312Encoding();
             // The reply stream has no length, so the whole reply is copied out before decoding.
             MemoryStream reply = new MemoryStream();
             //read stream to b
             stream.CopyTo(reply);
+            stream.Close();
             byte[] b = reply.ToArray();
             //translate stream to string
             string str = gb.GetString(b, 0, b.Length);
@@ -148,7 +150,7 @@ namespace MyAssistant.View.PhoneHome
             }
             if (IsPhoneNumber())
             {
-                if (txtPhoneNumber.Text.Length < 7)
+                if (txtPhoneNumber.Text.Trim().Length < 7)
                 {
                     MessageBox.Show("you can kid me?");
                     return;
