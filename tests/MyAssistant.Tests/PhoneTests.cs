@@ -57,11 +57,11 @@ public class PhoneTests
     [Fact]
     public void IDSearchShowsLocationBirthdayAndGender()
     {
-        Sees(Phone("tap btnIDSearch", "type txtPhoneNumber 110101199003071234", "tap btnSearch", "type txtPhoneNumber 310101850101002", "tap search",
-                "type txtPhoneNumber 12345", "tap btnSearch", "type txtPhoneNumber 999999199003071234", "tap btnSearch"),
+        Sees(Phone("tap btnIDSearch", "type txtIDNumber 110101199003071234", "tap btnSearch", "type txtIDNumber 310101850101002", "tap search",
+                "type txtIDNumber 12345", "tap btnSearch", "type txtIDNumber 999999199003071234", "tap btnSearch"),
             "tbResultShow: Location：北京市东城区\nBirthday：19900307\nGender：Man", "Location：上海市黄浦区\nBirthday：19850101\nGender：Woman",
             "MessageBox: ID Number format is not correct", "MessageBox: sorry,wo can not search 999999199003071234 infomation");
-        Sees(Phone(1, "tap btnIDSearch", "type txtPhoneNumber 110101199003071234", "tap btnSearch"), "MessageBox: Connection refused");
+        Sees(Phone(1, "tap btnIDSearch", "type txtIDNumber 110101199003071234", "tap btnSearch"), "MessageBox: Connection refused");
     }
 
     [Fact]

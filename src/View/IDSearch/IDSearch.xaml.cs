@@ -47,12 +47,12 @@ namespace MyAssistant.View.IDSearch
 
         private bool IsIDNumber()
         {
-            if (txtPhoneNumber.Text.Length > 0)
+            if (txtIDNumber.Text.Length > 0)
             {
                 // 18 or 15 digits and nothing else
                 string regx = @"^(\d{18}|\d{15})$";
                 Regex re = new Regex(regx);
-                if (re.IsMatch(txtPhoneNumber.Text.Trim()))
+                if (re.IsMatch(txtIDNumber.Text.Trim()))
                 {
                     return true;
                 }
@@ -72,7 +72,7 @@ namespace MyAssistant.View.IDSearch
             //要查询的xml
             WebClient wc = new WebClient();
             //q是需要查询的号码
-            string url = string.Format("http://www.youdao.com/smartresult-xml/search.s?type=id&q={0}", txtPhoneNumber.Text.Trim());
+            string url = string.Format("http://www.youdao.com/smartresult-xml/search.s?type=id&q={0}", txtIDNumber.Text.Trim());
             // Each search creates a new WebClient, and the completion handler is attached after
             // the request has started.
             wc.OpenReadAsync(new Uri(url, UriKind.RelativeOrAbsolute));
@@ -149,7 +149,7 @@ namespace MyAssistant.View.IDSearch
             // The apology is shown only when none of the three tags were found in the reply.
             if (locationStr == null && birthdayStr == null && genderStr == null)
             {
-                MessageBox.Show(string.Format("sorry,wo can not search {0} infomation", txtPhoneNumber.Text));
+                MessageBox.Show(string.Format("sorry,wo can not search {0} infomation", txtIDNumber.Text));
             }
         }
 
