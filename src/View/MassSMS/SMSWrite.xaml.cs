@@ -40,7 +40,7 @@ namespace MyAssistant.View.MassSMS
 
         private void SendMessage(string context)
         {
-            var targetContext = new SmsComposeTask();
+            var smsComposeTask = new SmsComposeTask();
             var targetPhoneNumber = new StringBuilder();
             foreach (var contact in this._SMSTargetContactList)
             {
@@ -58,10 +58,10 @@ namespace MyAssistant.View.MassSMS
                 }
             }
 
-            targetContext.To = targetPhoneNumber.ToString();
-            targetContext.Body = context;
+            smsComposeTask.To = targetPhoneNumber.ToString();
+            smsComposeTask.Body = context;
             // This only opens the composer; the user still sends it.
-            targetContext.Show();
+            smsComposeTask.Show();
         }
     }
 }

@@ -144,7 +144,7 @@ namespace MyAssistant.View.MassSMS
             {
                 SmsComposeTask smsComposeTask = new SmsComposeTask();
                 //收信人列表
-                StringBuilder toEmailsString = new StringBuilder();
+                StringBuilder toPhoneNumbers = new StringBuilder();
                 // Every phone number of each selected contact is added, each followed by a
                 // semicolon, so the To field ends with a trailing separator.
                 foreach (var contact in _selectContactList)
@@ -155,12 +155,12 @@ namespace MyAssistant.View.MassSMS
                         {
                             if (pn != null)
                             {
-                                toEmailsString.Append(pn.PhoneNumber + ";");
+                                toPhoneNumbers.Append(pn.PhoneNumber + ";");
                             }
                         }
                     }
                 }
-                smsComposeTask.To = toEmailsString.ToString();
+                smsComposeTask.To = toPhoneNumbers.ToString();
                 smsComposeTask.Body = txtContent.Text;
                 // Show only opens the compose screen with these fields filled in; the user still
                 // sends the message there.
