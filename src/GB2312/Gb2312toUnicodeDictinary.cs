@@ -23,12 +23,12 @@ namespace MyAssistant.GB2312
             // a second call with the same array sees the bytes reversed.
             var x = b[0]; b[0] = b[1]; b[1] = x;
             // Clears both bytes' high bits, e.g. B0 A1 gives 0xB0A1 - 0x8080 = 0x3021.
-            ushort ub = (ushort)(BitConverter.ToUInt16(b, 0) - 0x8080);
-            ushort ub1;
-            if (gb2312toUnicode.TryGetValue(ub, out ub1))
+            ushort gb = (ushort)(BitConverter.ToUInt16(b, 0) - 0x8080);
+            ushort unicode;
+            if (gb2312toUnicode.TryGetValue(gb, out unicode))
             {
                 // GetBytes and Encoding.Unicode both use little-endian order here.
-                gbchar = Encoding.Unicode.GetChars(BitConverter.GetBytes(ub1))[0];
+                gbchar = Encoding.Unicode.GetChars(BitConverter.GetBytes(unicode))[0];
                 return true;
             }
             gbchar = 'e';
